@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// Steers the car toward a target, using the yaw difference between temp and this object.
+/// </summary>
+public class SmoothLookAtwC : MonoBehaviour {
+	public Transform target,temp;
+	public float damping = 6.0f;
+	public bool smooth = true;
+	
+
+
+
+	void Update () {
+	
+		if(target){
+
+			// Within 25 degrees either way, steering is proportional: 10 degrees gives 0.4, 25
+			// would give 1.
+			if(temp.transform.localEulerAngles.y - this.transform.eulerAngles.y < 25 && temp.transform.localEulerAngles.y - this.transform.eulerAngles.y > 0){
+				gameObject.GetComponent<CarControllerV1_8>().steerInput = 0.04f * (temp.transform.localEulerAngles.y - this.transform.eulerAngles.y);
+			}
+
+			else if(temp.transform.localEulerAngles.y - this.transform.eulerAngles.y > -25 && temp.transform.localEulerAngles.y - this.transform.eulerAngles.y < 0){
+				gameObject.GetComponent<CarControllerV1_8>().steerInput = 0.04f * (temp.transform.localEulerAngles.y - this.transform.eulerAngles.y);
+			}
+		
+	
+			else{
+		
+				// Beyond 25 degrees steering is full lock in the direction of the difference;
+				// exactly zero leaves the input unchanged.
+				if(temp.transform.localEulerAngles.y - this.transform.eulerAngles.y <0 ){
+					gameObject.GetComponent<CarControllerV1_8>().steerInput = -1;
+				
+				}
+				else if (temp.transform.localEulerAngles.y - this.transform.eulerAngles.y >0 ){
+					gameObject.GetComponent<CarControllerV1_8>().steerInput = 1;
+
+				}
+			}
+		}
+		else{
+			
+			// The target is found by the object name "Target" when it is missing.
+			target = GameObject.Find("Target").transform;
+
+		}
+	}
+	
+	void Start(){
+
+	}
+}
