@@ -63,8 +63,8 @@ public class GameEndGuiManager : MonoBehaviour {
 				}
 			}
 
-			// The next-level button is also hidden on a crash, but this check only tests time up.
-			if(stats.isTimeUp == false){
+			// The next-level button is hidden on time up and on a crash, so neither result reaches it.
+			if(stats.isTimeUp == false && stats.isCrashed == false){
 			if(nextLevel.HitTest(Input.GetTouch(0).position) == true ){
 				if(Input.GetTouch(0).phase == TouchPhase.Ended){
 					stats.DestroyInstance();

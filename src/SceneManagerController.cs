@@ -193,7 +193,7 @@ public class SceneManagerController : MonoBehaviour {
                 {
                     if (Input.GetTouch(0).phase == TouchPhase.Ended)
                     {
-
+                        FlipTheCar();
                     }
                 }
 
@@ -314,9 +314,9 @@ public class SceneManagerController : MonoBehaviour {
 
 	public void TimeCalculator(){
 
-		// Shows minutes:seconds left, e.g. 75 seconds left reads 1:15; seconds are not
-		// zero-padded, so 65 reads 1:5.
-		banditsKilledText.text = "Time Left -- " + Mathf.FloorToInt((levelTime-Time.timeSinceLevelLoad)/60) + ":" + Mathf.FloorToInt((levelTime-Time.timeSinceLevelLoad)%60);
+		// Shows minutes:seconds left, e.g. 75 seconds left reads 1:15; seconds take two digits, so
+		// 65 reads 1:05.
+		banditsKilledText.text = "Time Left -- " + Mathf.FloorToInt((levelTime-Time.timeSinceLevelLoad)/60) + ":" + Mathf.FloorToInt((levelTime-Time.timeSinceLevelLoad)%60).ToString("00");
 
 		// Once the time runs out the flag stays set until the shared state is reset.
 		if(Time.timeSinceLevelLoad > levelTime){
