@@ -238,9 +238,9 @@ public class SceneManagerController : MonoBehaviour {
     {
         Time.timeScale = 0;
 
-        // Unlocks the next level: finishing scene 3 stores 4. Only raised, so replaying an early
-        // level never lowers progress.
-        if (PlayerPrefs.GetInt("levelCompleted") < Application.loadedLevel + 1)
+        // Unlocks the next level when the bus is parked, not on time up or a crash: finishing scene
+        // 3 stores 4. Only raised, so replaying an early level never lowers progress.
+        if (stats.isTimeUp != true && stats.isCrashed != true && PlayerPrefs.GetInt("levelCompleted") < Application.loadedLevel + 1)
         {
             PlayerPrefs.SetInt("levelCompleted", Application.loadedLevel + 1);
 

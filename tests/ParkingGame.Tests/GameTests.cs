@@ -97,6 +97,7 @@ public class GameTests {
 		Assert.Contains("\"Time Left -- 0:14\" RGBA(1.000, 0.000, 0.000, 1.000)", screen);
 		Assert.Contains("title \"Time Up\"", screen);
 		Assert.DoesNotContain("nextLevel", screen);
+		Assert.Equal(1, PlayerPrefs.GetInt("levelCompleted"));
 	}
 
 	[Fact]
@@ -124,6 +125,7 @@ public class GameTests {
 		Assert.DoesNotContain("nextLevel", screen);
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal(1, Count(screen, "Chartboost showInterstitial"));
+		Assert.Equal(1, PlayerPrefs.GetInt("levelCompleted"));
 	}
 
 	[Fact]
