@@ -15,14 +15,14 @@ public class SmoothLookAtwC : MonoBehaviour {
 	
 		if(target){
 
-			// Within 25 degrees either way, steering is proportional: 10 degrees gives 0.4, 25
-			// would give 1.
-			if(temp.transform.localEulerAngles.y - this.transform.eulerAngles.y < 25 && temp.transform.localEulerAngles.y - this.transform.eulerAngles.y > 0){
-				gameObject.GetComponent<CarControllerV1_8>().steerInput = 0.04f * (temp.transform.localEulerAngles.y - this.transform.eulerAngles.y);
+			// The yaw difference is taken the short way round, so 350 against 5 reads -15. Within 25
+			// degrees either way, steering is proportional: 10 degrees gives 0.4, 25 would give 1.
+			if(Mathf.DeltaAngle(this.transform.eulerAngles.y, temp.transform.localEulerAngles.y) < 25 && Mathf.DeltaAngle(this.transform.eulerAngles.y, temp.transform.localEulerAngles.y) > 0){
+				gameObject.GetComponent<CarControllerV1_8>().steerInput = 0.04f * (Mathf.DeltaAngle(this.transform.eulerAngles.y, temp.transform.localEulerAngles.y));
 			}
 
-			else if(temp.transform.localEulerAngles.y - this.transform.eulerAngles.y > -25 && temp.transform.localEulerAngles.y - this.transform.eulerAngles.y < 0){
-				gameObject.GetComponent<CarControllerV1_8>().steerInput = 0.04f * (temp.transform.localEulerAngles.y - this.transform.eulerAngles.y);
+			else if(Mathf.DeltaAngle(this.transform.eulerAngles.y, temp.transform.localEulerAngles.y) > -25 && Mathf.DeltaAngle(this.transform.eulerAngles.y, temp.transform.localEulerAngles.y) < 0){
+				gameObject.GetComponent<CarControllerV1_8>().steerInput = 0.04f * (Mathf.DeltaAngle(this.transform.eulerAngles.y, temp.transform.localEulerAngles.y));
 			}
 		
 	
@@ -30,11 +30,11 @@ public class SmoothLookAtwC : MonoBehaviour {
 		
 				// Beyond 25 degrees steering is full lock in the direction of the difference;
 				// exactly zero leaves the input unchanged.
-				if(temp.transform.localEulerAngles.y - this.transform.eulerAngles.y <0 ){
+				if(Mathf.DeltaAngle(this.transform.eulerAngles.y, temp.transform.localEulerAngles.y) <0 ){
 					gameObject.GetComponent<CarControllerV1_8>().steerInput = -1;
 				
 				}
-				else if (temp.transform.localEulerAngles.y - this.transform.eulerAngles.y >0 ){
+				else if (Mathf.DeltaAngle(this.transform.eulerAngles.y, temp.transform.localEulerAngles.y) >0 ){
 					gameObject.GetComponent<CarControllerV1_8>().steerInput = 1;
 
 				}

@@ -217,6 +217,12 @@ namespace UnityEngine {
 	public static class Mathf {
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+
+		/// <summary>The shortest turn from current to target, in -180..180 degrees.</summary>
+		public static float DeltaAngle(float current, float target) {
+			var turn = ((target - current) % 360 + 360) % 360;
+			return turn > 180 ? turn - 360 : turn;
+		}
 	}
 
 	public static class Time {

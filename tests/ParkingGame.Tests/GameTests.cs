@@ -216,6 +216,7 @@ public class GameTests {
 	public void TrafficCarSteersInProportionThenAtFullLock() {
 		Assert.Equal(0.4f, Steer("turn lookAt 0 10 0\n"), 3);
 		Assert.Equal(-0.4f, Steer("turn TrafficCar 0 10 0\n"), 3);
+		Assert.Equal(-0.4f, Steer("turn lookAt 0 350 0\n"), 3);
 		Assert.Equal(1, Steer("turn lookAt 0 30 0\n"));
 		Assert.Equal(-1, Steer("turn TrafficCar 0 30 0\n"));
 	}
