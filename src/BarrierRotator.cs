@@ -31,7 +31,9 @@ public class BarrierRotator : MonoBehaviour {
             {
                 transform.Rotate(direction * rotationSpeed, 0, 0);
 
-                if (transform.eulerAngles.x >= 90)
+                // eulerAngles.x never reads above 90: past upright it reads back down, so the swing
+                // stops on the last step that does not pass 90.
+                if (transform.eulerAngles.x > 90 - rotationSpeed)
                 {
                     rotate = false;
                 }

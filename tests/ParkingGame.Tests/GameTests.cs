@@ -205,6 +205,11 @@ public class GameTests {
 		Assert.Contains("\nBarrier turned (90, 0, 0)", screen);
 		Assert.Contains("\nBarrier turned (357, 0, 0)", screen);
 		Assert.InRange(float.Parse(Regex.Matches(screen, "textureOffsetX=([0-9.]+)").Last().Groups[1].Value), 0, 1);
+		Play(Level1);
+		Find("Barrier").GetComponent<BarrierRotator>().rotationSpeed = 7;
+		for (var frame = 0; frame < 150; frame++)
+			Engine.Frame();
+		Assert.Equal(84, Find("Barrier").transform.eulerAngles.x);
 	}
 
 	static float Steer(string turn) {
