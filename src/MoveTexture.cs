@@ -6,7 +6,7 @@ using UnityEngine;
 public class MoveTexture : MonoBehaviour {
 
     public float textureMovementSpeed, tilingX, tilingY;
-    private float textureOffsetX;
+    private float textureOffsetY;
 
 	// Use this for initialization
 	void Start () {
@@ -21,12 +21,12 @@ public class MoveTexture : MonoBehaviour {
 	
 	}
 	void LateUpdate(){
-        textureOffsetX += Time.deltaTime * textureMovementSpeed;
-        transform.renderer.material.SetTextureOffset("_MainTex", new Vector2(0f, textureOffsetX));
+        textureOffsetY += Time.deltaTime * textureMovementSpeed;
+        transform.renderer.material.SetTextureOffset("_MainTex", new Vector2(0f, textureOffsetY));
 
         // Wraps to zero after one full tile; with tiling the image repeats, so the jump is
         // invisible.
-        if(textureOffsetX >= 1f)
-            textureOffsetX = 0f;
+        if(textureOffsetY >= 1f)
+            textureOffsetY = 0f;
 	}
 }

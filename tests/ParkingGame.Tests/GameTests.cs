@@ -204,7 +204,7 @@ public class GameTests {
 		var screen = Play(Level1 + "wait 5\nshow\nwait 3\nshow\n");
 		Assert.Contains("\nBarrier turned (90, 0, 0)", screen);
 		Assert.Contains("\nBarrier turned (357, 0, 0)", screen);
-		Assert.InRange(float.Parse(Regex.Matches(screen, "textureOffsetX=([0-9.]+)").Last().Groups[1].Value), 0, 1);
+		Assert.InRange(float.Parse(Regex.Matches(screen, "textureOffsetY=([0-9.]+)").Last().Groups[1].Value), 0, 1);
 		Play(Level1);
 		Find("Barrier").GetComponent<BarrierRotator>().rotationSpeed = 7;
 		for (var frame = 0; frame < 150; frame++)
